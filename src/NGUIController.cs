@@ -270,6 +270,20 @@ public class NGUIController : MonoBehaviour {
 		g.SetActive(true);
 	}
 
+	public void BuyPower (int id) {
+		SoundManager.Play(SoundManager.Sounds.Button);
+		// A power costs a flat 500 coins, spent in BuyPowerWithCoins.
+		if(GameController.instance.coins<500){
+			instance.popupNoCoins.SetActive(true);
+		}
+		else{
+			string[] names = {"Coin Magnet", "Shoot", "Slow", "Shield"};
+			instance.powerOrGemToBuy = id;
+			instance.popupBuyPowerText.text = "Buy 1 "+names[id]+" for 500 coins?";
+			instance.popupBuyPower.SetActive(true);
+		}
+	}
+
 	public void BuyGems (int id) {
 		SoundManager.Play(SoundManager.Sounds.Button);
 		// Only the coin check happens here; the spend waits for BuyStarWithCoins.
