@@ -233,7 +233,7 @@ public class Scene
 
 	/// <summary>Plays frames for that many seconds; enemies that spawn meet the activator at the top.</summary>
 	public void Play (float seconds) {
-		for (float t = 0; t < seconds; t += 1 / 60f) {
+		for (int frame = 0; frame < seconds * 60 - 0.5f; frame++) {
 			Host.Frame();
 			foreach (var pools in game.modelsPool)
 				foreach (var e in pools[0].elements)
