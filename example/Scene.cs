@@ -179,13 +179,13 @@ public class Scene
 			window.id = g;
 			window.gemsToUnlock = price[g];
 			window.priceLabel = Label("price", window.gameObject);
-			window.levelButtons = Make("levels " + g, n.levelsMenu);
+			window.levelButtons = Make("levels " + g, n.levelsMenu, false);
 			for (int i = g * 5; i < g * 5 + 5; i++) {
 				var button = s.levelButtons[i] = Add<LevelSelectButton>("level " + i, window.levelButtons);
 				button.id = i;
 				button.label = Label("number", button.gameObject);
 				button.gameObject.AddComponent<UIButton>().tweenTarget = Add<UISprite>("sprite", button.gameObject).gameObject;
-				button.stars = new[] { Make("star 0", button.gameObject), Make("star 1", button.gameObject), Make("star 2", button.gameObject) };
+				button.stars = new[] { Make("star 0", button.gameObject, false), Make("star 1", button.gameObject, false), Make("star 2", button.gameObject, false) };
 			}
 		}
 
