@@ -231,13 +231,17 @@ public class Scene
 		EasyTouch.Deliver(phase, new Gesture { fingerIndex = finger, position = new Vector2(x, y), pickObject = over });
 	}
 
-	/// <summary>Plays frames for that many seconds; enemies that spawn meet the activator at the top.</summary>
+	/// <summary>Plays frames for that many seconds; enemies that spawn meet the activator at the top,
+	/// and those that fall past the deactivator meet it.</summary>
 	public void Play (float seconds) {
 		for (int frame = 0; frame < seconds * 60 - 0.5f; frame++) {
 			Host.Frame();
 			foreach (var pools in game.modelsPool)
-				foreach (var e in pools[0].elements)
-					if (e.activeSelf && e.GetComponent<Enemy>().state == Enemy.EnemyState.Deactive) Contact(activator, e);
+				foreach (var e in pools[0].elements) {
+					if (!e.activeSelf) continue;
+					if (e.GetComponent<Enemy>().state == Enemy.EnemyState.Deactive) Contact(activator, e);
+					else if (e.transform.position.y < deactivator.transform.position.y) Contact(deactivator, e);
+				}
 		}
 	}
 }
