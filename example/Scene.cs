@@ -127,7 +127,7 @@ public class Scene
 		s.screen.spawnPositions = new Transform[5];
 		for (int i = 0; i < 5; i++) s.screen.spawnPositions[i] = At(Make("spawn " + i, s.screen.gameObject).transform, i * 3 - 6, 5.5f);
 		s.activator = At(Add<EnemyActivator>("activator"), 0, 5.5f).gameObject;
-		s.activator.AddComponent<Collider2D>();
+		s.activator.AddComponent<Collider>();
 		s.deactivator = At(Add<EnemyDeactivator>("deactivator"), 0, -6).gameObject;
 		s.deactivator.AddComponent<Collider>();
 		s.bounds = Add<OutOfBoundsCleaner>("bounds").gameObject;

@@ -100,7 +100,7 @@ public class Enemy : MonoBehaviour
 	void Start()
 	{
 		// Captures the inspector value so the starting health is kept even though Hit counts
-		// health down and Kill resets it to 1.
+		// health down; Kill restores it.
 		startHealth = health;
 	}
 
@@ -183,9 +183,9 @@ public class Enemy : MonoBehaviour
 			GameController.enemies.Remove(this);
         if (!boss && !guard)
 		GameController.instance.currentCount--;
-		// Health is reset to 1, not startHealth, before the object goes back to its pool.
+		// Health is reset to startHealth before the object goes back to its pool.
 		curFireDelay = 0;
-		health = 1;
+		health = startHealth;
 		state = EnemyState.Deactive;
 		if (type == EnemyType.Laser)
 			GetComponent<Animator>().Play("LaserWait", 1);

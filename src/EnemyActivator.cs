@@ -5,7 +5,7 @@ public class EnemyActivator : MonoBehaviour {
     /// <summary>
     /// Only Enemy-tagged colliders are activated; Track contacts are ignored.
     /// </summary>
-    void OnTriggerEnter2D(Collider2D other)
+    void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Enemy")
         {

@@ -39,8 +39,9 @@ public class PlayTests : GameTest
 	[Fact]
 	public void ArcHitsEnemiesWithEffectsAndKillsOnTheLastHit () {
 		Build();
+		game.modelsPool[3][0].prefab.GetComponent<Enemy>().health = 2;
 		var enemy = SpawnOne("AllowedShootingModels");
-		enemy.health = 2;
+		Host.Frame();
 		Scene.Contact(game.laserArc.gameObject, enemy.gameObject);
 		Assert.Equal(1, Active(game.effectsPool[1]));
 		Assert.Equal(1, game.effectsPool[1].elements[0].GetComponentInChildren<ParticleEmitter>().emitted);
@@ -53,6 +54,8 @@ public class PlayTests : GameTest
 		Assert.Empty(GameController.enemies);
 		Assert.Equal(0, game.currentCount);
 		Assert.False(enemy.gameObject.activeSelf);
+		// Back in its pool, the enemy has its inspector health again.
+		Assert.Equal(2, enemy.health);
 		s.Play(1.6f);
 		Assert.Equal(0, Active(game.effectsPool[0]));
 
