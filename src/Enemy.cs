@@ -331,7 +331,7 @@ public class Enemy : MonoBehaviour
 	public void ResetLaser()
 	{
 		if(type==EnemyType.Laser)
-		(GetComponentInChildren<Weapon>() as Weapon).laserOff = false;
+		GetComponentInChildren<Weapon>().laserOff = false;
 	}
 
 

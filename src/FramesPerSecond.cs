@@ -32,7 +32,7 @@ public class FramesPerSecond : MonoBehaviour
         if (timeleft <= 0.0)
         {
 			// Shows the mean of the per-frame rates, not frames divided by elapsed time.
-			label.text = string.Empty + (accum / frames).ToString("f2");
+			label.text = (accum / frames).ToString("f2");
 			timeleft = updateInterval;
             accum = 0.0f;
             frames = 0;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Holoville.HOTween;
 
 public class PowerUpIcon : MonoBehaviour {
 
@@ -23,7 +24,7 @@ public class PowerUpIcon : MonoBehaviour {
 			}
 
 			// Tweens are killed before release so none runs on a pooled object.
-			Holoville.HOTween.HOTween.Kill(transform);
+			HOTween.Kill(transform);
 			// Objects outside the pool are only hidden.
 			if(GameController.instance.pickupsPool[powerId].Contains(gameObject)){
 				GameController.instance.pickupsPool[powerId].ReleaseElement(gameObject,true,-1);
