@@ -50,7 +50,7 @@ public class NGUIController : MonoBehaviour {
 	public GameObject buyAdsButton;
 
 	//gems to unlock levels
-	int[] gemsCount = {0,5, 15, 30, 40, 60, 80, 95, 110, 125};
+	int[] gemsToUnlock = {0,5, 15, 30, 40, 60, 80, 95, 110, 125};
 
 	public int powerOrGemToBuy = -1;
 
@@ -203,7 +203,7 @@ public class NGUIController : MonoBehaviour {
 		else{
 			t /= 5;
 			print("Phase is.....    "+t);
-			if(gemsCount[t]<=GameController.instance.gemsCount){
+			if(gemsToUnlock[t]<=GameController.instance.gemsCount){
 				GameController.instance.backGround.transform.localPosition = new Vector3(0,0,20);
 				resultsMenu.SetActive(false);
 				inGameMenu.SetActive(true);
@@ -291,29 +291,29 @@ public class NGUIController : MonoBehaviour {
 			instance.popupNoCoins.SetActive(true);
 		}
 		else{
-			string t = string.Empty;
+			string text = string.Empty;
 			if(id==0){
-				t = "Buy 1 Star for 2,999 coins?";
+				text = "Buy 1 Star for 2,999 coins?";
 			}
 			else if(id==1){
-				t = "Buy 2 Star for 5,499 coins?";
+				text = "Buy 2 Star for 5,499 coins?";
 			}
 			else if(id==2){
-				t = "Buy 5 Star for 12,499 coins?";
+				text = "Buy 5 Star for 12,499 coins?";
 			}
 			else if(id==3){
-				t = "Buy 10 Star for 22,499 coins?";
+				text = "Buy 10 Star for 22,499 coins?";
 			}
 			else if(id==4){
-				t = "Buy 20 Star for 39,999 coins?";
+				text = "Buy 20 Star for 39,999 coins?";
 			}
 			else if(id==5){
-				t = "Buy 25 Star for 49,999 coins?";
+				text = "Buy 25 Star for 49,999 coins?";
 			}
 			// The pending index is shared with power buying, so only one popup purchase can be
 			// pending.
 			instance.powerOrGemToBuy = id;
-			instance.popupBuyStarText.text = t;
+			instance.popupBuyStarText.text = text;
 			instance.popupBuyStar.SetActive(true);
 		}
 	}

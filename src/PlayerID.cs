@@ -22,28 +22,28 @@ public class PlayerID : MonoBehaviour {
 	void HitBoss (Collider other){
 		print ("** Player - Boss HIT");
 		
-		Enemy t = null;
+		Enemy enemy = null;
 		if(other.GetComponent<Enemy>()!=null){
-			t = other.GetComponent<Enemy>();
+			enemy = other.GetComponent<Enemy>();
 		}
 		else if(other.GetComponentInParent<Enemy>()!=null){
-			t = other.GetComponentInParent<Enemy>();
+			enemy = other.GetComponentInParent<Enemy>();
 		}
 		GameController.instance.PlayerHit(ID);
 	}
 	void HitEnemy (Collider other){
 		// Boss or enemy colliders may be children, so the parent is searched too.
-		Enemy t = null;
+		Enemy enemy = null;
 		if(other.GetComponent<Enemy>()!=null){
-			t = other.GetComponent<Enemy>();
+			enemy = other.GetComponent<Enemy>();
 		}
 		else if(other.GetComponentInParent<Enemy>()!=null){
-			t = other.GetComponentInParent<Enemy>();
+			enemy = other.GetComponentInParent<Enemy>();
 		}
-		if(t!=null){
-			t.Hit();
+		if(enemy!=null){
+			enemy.Hit();
 		}
-		print ("++ Player - Enemy HIT    :   "+t);
+		print ("++ Player - Enemy HIT    :   "+enemy);
 		// The player is hit even when no Enemy component was found.
 		GameController.instance.PlayerHit(ID);
 	}
